@@ -1,0 +1,9 @@
+namespace Brarerex.Tools.MockGen.Tests
+{
+	public interface IIncludedInterface
+	{
+		void IncludedInterfaceMethod();
+	}
+
+	public delegate void IncludedDelegate();
+}

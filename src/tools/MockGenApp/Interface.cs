@@ -1,0 +1,8 @@
+namespace Brarerex.Tools.MockGen
+{
+	public class Interface
+	{
+		public string InterfaceName;
+		public MemberCollection Members = new MemberCollection();
+	}
+}
