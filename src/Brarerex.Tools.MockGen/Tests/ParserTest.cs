@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Text;
 using NUnit.Framework;
 
 namespace Brarerex.Tools.MockGen.Tests
@@ -617,6 +618,57 @@ namespace Brarerex.Tools.MockGen.Tests
 "}";
 			Assert.AreEqual(expectedResult,
 				Generator.CreateMockFromInterface(src, "TestFile.cs"));
+		}
+
+		[Test]
+		public void Generate_AsVisualStudioCallsTheCustomTool()
+		{
+			string src =
+"namespace Brarerex.Tools.MockGen.Tests\r\n" +
+"{\r\n" +
+"	/// <mock><superClass>SuperClass</superClass><includeInterface>IIncludedInterface.cs</includeInterface></mock>\r\n" +
+"	public interface IHosted : IIncludedInterface\r\n" +
+"	{\r\n" +
+"		void HostedMethod();\r\n" +
+"	}\r\n" +
+"}";
+			byte[] bytes = new Generator().Generate("../../Tests/IHosted.cs", src);
+			string code = Encoding.ASCII.GetString(bytes);
+			StringAssert.StartsWith("using IncludedNamespace;\r\nusing Brarerex.Tools.MockGen;\r\n\r\n// mock generated from: ../../Tests/IHosted.cs\r\n", code);
+			StringAssert.Contains("\tpublic class MockHosted : SuperClass, IIncludedInterface, IHosted\r\n", code);
+			StringAssert.Contains("\t\tpublic void IncludedInterfaceMethod()\n", code);
+			StringAssert.Contains("\tpublic class IncludedDelegateCounter\r\n", code);
+		}
+
+		[Test]
+		public void ParseErrors()
+		{
+			try
+			{
+				Parser.ParseMember("int Number;");
+				Assert.Fail("Expected NotSupportedException.");
+			}
+			catch (NotSupportedException)
+			{
+			}
+			try
+			{
+				Parser.ParseMember("event EventHandler;");
+				Assert.Fail("Expected exception.");
+			}
+			catch (Exception ex)
+			{
+				Assert.AreEqual("Must be 3 parts to an event declaration.", ex.Message);
+			}
+			try
+			{
+				Parser.ExtractDelegates("delegate void Later();");
+				Assert.Fail("Expected exception.");
+			}
+			catch (Exception ex)
+			{
+				Assert.AreEqual("Expect 4 parts to the delegate definition prior to the parameter list.", ex.Message);
+			}
 		}
 
 		[Test]

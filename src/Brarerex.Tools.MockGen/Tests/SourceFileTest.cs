@@ -4,7 +4,7 @@ using NUnit.Framework;
 namespace Brarerex.Tools.MockGen.Tests
 {
 	[TestFixture]
-	public class SourceFileTest : Assertion
+	public class SourceFileTest : CustomAssertion
 	{
 		[Test]
 		public void Construction_DefaultDelegates()

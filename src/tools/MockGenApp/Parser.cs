@@ -350,6 +350,24 @@ namespace Brarerex.Tools.MockGen
 			return (DelegateDefinition[])definitions.ToArray(typeof(DelegateDefinition));
 		}
 
+		public static Parameter[] ExtractParameters(string paramList)
+		{
+			ArrayList parameters = new ArrayList();
+
+			foreach(string paramDef in paramList.Split(','))
+			{
+				string[] parts = WhiteSpaceSplit(paramDef);
+				if (parts.Length==0) continue;
+
+				if (parts.Length==3)
+					parameters.Add( new Parameter(parts[2], parts[1], parts[0]) );
+				else
+					parameters.Add( new Parameter(parts[1], parts[0]) );
+			}
+
+			return (Parameter[])parameters.ToArray(typeof(Parameter));
+		}
+
 		public static string[] ExtractIncludedInterfacePaths(string code)
 		{
 			ArrayList paths = new ArrayList();
