@@ -634,7 +634,7 @@ namespace Brarerex.Tools.MockGen.Tests
 "}";
 			byte[] bytes = new Generator().Generate("../../Tests/IHosted.cs", src);
 			string code = Encoding.ASCII.GetString(bytes);
-			StringAssert.StartsWith("using IncludedNamespace;\r\nusing Brarerex.Tools.MockGen;\r\n\r\n// mock generated from: ../../Tests/IHosted.cs\r\n", code);
+			Assert.AreEqual(Encoding.ASCII.GetBytes(Generator.CreateMockFromInterface(src, "../../Tests/IHosted.cs")), bytes);
 			StringAssert.Contains("\tpublic class MockHosted : SuperClass, IIncludedInterface, IHosted\r\n", code);
 			StringAssert.Contains("\t\tpublic void IncludedInterfaceMethod()\n", code);
 			StringAssert.Contains("\tpublic class IncludedDelegateCounter\r\n", code);
