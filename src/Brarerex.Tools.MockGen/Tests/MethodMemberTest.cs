@@ -12,7 +12,7 @@ namespace Brarerex.Tools.MockGen.Tests
 			IMember mm = Parser.ParseMember("int Find(string key, ref int count, out bool found, params object[] extras);");
 			string expectedResult =
 "		public int Find_CallCount = 0;\n" +
-"		public long Find_CallSequence = 0;\n" +
+"		public long Find_CallSequence = -1;\n" +
 "		public int Find_SleepMillis = 0;\n" +
 "		public System.Exception Find_Exception;\n" +
 "		public string Find_key;\n" +

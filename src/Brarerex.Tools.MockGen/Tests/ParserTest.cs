@@ -265,6 +265,8 @@ namespace Brarerex.Tools.MockGen.Tests
 "	}\r\n" +
 "}\r\n";
 			Assert.AreEqual("", Parser.ExtractInterfaceContent("public interface IFlopple {} "));
+			Assert.AreEqual("void A();", Parser.ExtractInterfaceContent("interface IA { void A(); }"));
+			Assert.AreEqual("void A();", Parser.ExtractInterfaceContent("namespace N { interface IA { void A(); }}"));
 			Assert.AreEqual(
 				"/// <summary>\r\n" +
 "		/// Some stuff\r\n" +
@@ -327,6 +329,7 @@ namespace Brarerex.Tools.MockGen.Tests
 "	{\r\n" +
 "		int JabberWockey();\r\n" +
 "		event MuppetEventHandler MyEvent;\r\n" +
+"		void Hand(int delegateCount);\r\n" +
 "	}\r\n" +
 "}";
 			DelegateDefinition[] result = Parser.ExtractDelegates(src);

@@ -121,7 +121,7 @@ namespace Brarerex.Tools.MockGen
 			AddField(mock, fields, fieldName, string.Format("\t\tpublic int {0} = 0;\n", fieldName));
 
 			fieldName = MethodName + "_CallSequence";
-			AddField(mock, fields, fieldName, string.Format("\t\tpublic long {0} = 0;\n", fieldName));
+			AddField(mock, fields, fieldName, string.Format("\t\tpublic long {0} = -1;\n", fieldName));
 
 			fieldName = MethodName + "_SleepMillis";
 			AddField(mock, fields, fieldName, string.Format("\t\tpublic int {0} = 0;\n", fieldName));

@@ -146,7 +146,7 @@ namespace Brarerex.Tools.MockGen
 			bool openFlag = false;
 			int charCount = 0;
 			int i;
-			for(i=openBracket-1; i<code.Length; i++)
+			for(i=openBracket; i<code.Length; i++)
 			{
 				if (code[i]=='{')
 				{
@@ -333,7 +333,7 @@ namespace Brarerex.Tools.MockGen
 			foreach(string line in code.Split('\n'))
 			{
 				string trimmedLine = line.Trim();
-				if (trimmedLine.IndexOf("delegate")<0 || trimmedLine.IndexOf('(')<0) continue;
+				if (trimmedLine.IndexOf('(')<0 || Array.IndexOf(WhiteSpaceSplit(trimmedLine.Substring(0, trimmedLine.IndexOf('('))), "delegate")<0) continue;
 
 				string defPart = trimmedLine.Trim().Substring(0, trimmedLine.Trim().IndexOf('('));
 				string[] defParts = WhiteSpaceSplit(defPart);
