@@ -333,10 +333,11 @@ namespace Brarerex.Tools.MockGen
 			foreach(string line in code.Split('\n'))
 			{
 				string trimmedLine = line.Trim();
-				if (trimmedLine.IndexOf('(')<0 || Array.IndexOf(WhiteSpaceSplit(trimmedLine.Substring(0, trimmedLine.IndexOf('('))), "delegate")<0) continue;
+				if (trimmedLine.IndexOf('(')<0) continue;
 
 				string defPart = trimmedLine.Trim().Substring(0, trimmedLine.Trim().IndexOf('('));
 				string[] defParts = WhiteSpaceSplit(defPart);
+				if (Array.IndexOf(defParts, "delegate")<0) continue;
 				if (defParts.Length!=4) throw new Exception("Expect 4 parts to the delegate definition prior to the parameter list.");
 				if (defParts[1]!="delegate") throw new Exception("Expected the keyword 'delegate' as the second word on line.");
 
