@@ -174,7 +174,7 @@ namespace Brarerex.Tools.MockGen
 			string paramList = Generator.CreateParameterList(Parameters);
 
 			mock.AppendFormat("\t\tpublic {0} {1}({2})\n", TypeName, MethodName, paramList);
-			mock.AppendFormat("\t\t{{\n", new object[0] );
+			mock.Append("\t\t{\n");
 
 			mock.AppendFormat("\t\t\t{0}_CallCount++;\n", MethodName);
 			mock.AppendFormat("\t\t\t{0}_CallSequence = MockSequence.Next();\n", MethodName);
@@ -245,9 +245,7 @@ namespace Brarerex.Tools.MockGen
 
 		public static long Next()
 		{
-			long current = _current;
-			_current = current + 1;
-			return current;
+			return _current++;
 		}
 	}
 }
