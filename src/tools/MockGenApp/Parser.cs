@@ -6,7 +6,7 @@ using System.IO;
 
 namespace Brarerex.Tools.MockGen
 {
-	public partial class Parser
+	public class Parser
 	{
 		public static string RemoveCommentLines(string code)
 		{
@@ -145,8 +145,7 @@ namespace Brarerex.Tools.MockGen
 			int openBracketCount = 0;
 			bool openFlag = false;
 			int charCount = 0;
-			int i;
-			for(i=openBracket; i<code.Length; i++)
+			for(int i=openBracket; i<code.Length; i++)
 			{
 				if (code[i]=='{')
 				{
@@ -335,7 +334,7 @@ namespace Brarerex.Tools.MockGen
 				string trimmedLine = line.Trim();
 				if (trimmedLine.IndexOf('(')<0) continue;
 
-				string defPart = trimmedLine.Trim().Substring(0, trimmedLine.Trim().IndexOf('('));
+				string defPart = trimmedLine.Substring(0, trimmedLine.IndexOf('('));
 				string[] defParts = WhiteSpaceSplit(defPart);
 				if (Array.IndexOf(defParts, "delegate")<0) continue;
 				if (defParts.Length!=4) throw new Exception("Expect 4 parts to the delegate definition prior to the parameter list.");
