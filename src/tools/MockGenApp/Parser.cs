@@ -372,16 +372,16 @@ namespace Brarerex.Tools.MockGen
 		{
 			ArrayList paths = new ArrayList();
 
-			int digStartIndex = 0;
+			int pathStartIndex = 0;
 
-			while ( (digStartIndex = code.IndexOf("<includeInterface>", digStartIndex))>-1 )
+			while ( (pathStartIndex = code.IndexOf("<includeInterface>", pathStartIndex))>-1 )
 			{
-				digStartIndex += "<includeInterface>".Length;
-				int digEndIndex = code.IndexOf("</includeInterface>", digStartIndex);
-				if (digEndIndex==-1)
+				pathStartIndex += "<includeInterface>".Length;
+				int pathEndIndex = code.IndexOf("</includeInterface>", pathStartIndex);
+				if (pathEndIndex==-1)
 					throw new Exception("<includeInterface> tag is not closed.");
 
-				paths.Add( code.Substring(digStartIndex, digEndIndex-digStartIndex) );
+				paths.Add( code.Substring(pathStartIndex, pathEndIndex-pathStartIndex) );
 			}
 
 			return (string[])paths.ToArray(typeof(string));
